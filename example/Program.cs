@@ -24,6 +24,7 @@ public class AlbumScene {
 	public TwoTargetsManagement twoTargets;
 	public photoShotWitZombie photoOp;
 	public OneSignal_Initialization oneSignal;
+	public voiceManager voice;
 	private Dictionary<string, string> seen = new Dictionary<string, string> ();
 
 	public AlbumScene () {
@@ -73,7 +74,7 @@ public class AlbumScene {
 
 		GameObject recorder = new GameObject ("Voice recorder");
 		recorder.AddComponent<AudioSource> ();
-		voiceManager voice = recorder.AddComponent<voiceManager> ();
+		voice = recorder.AddComponent<voiceManager> ();
 		voice.record = record = button ("Record button");
 		voice.play = play = button ("Play button");
 		voice.normalSprite = new Sprite { name = "microphone" };

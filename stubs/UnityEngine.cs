@@ -272,18 +272,16 @@ namespace UnityEngine {
 	public static class Microphone {
 		public static string[] devices = { "Built-in microphone" };
 		private static AudioClip recording;
-		private static bool looping;
 		private static long startedAt;
 
 		public static AudioClip Start (string device, bool loop, int lengthSec, int frequency) {
 			recording = AudioClip.Create (device, lengthSec * frequency, 1, frequency, false);
-			looping = loop;
 			startedAt = Engine.ms;
 			return recording;
 		}
 
 		public static bool IsRecording (string device) {
-			return recording != null && (looping || Engine.ms - startedAt < Engine.toMs (recording.length));
+			return recording != null && Engine.ms - startedAt < Engine.toMs (recording.length);
 		}
 
 		public static void End (string device) {
@@ -343,6 +341,7 @@ namespace UnityEngine {
 			PlayerPrefs.ints.Clear ();
 			Input.touches.Clear ();
 			Input.mouseButtonDown = false;
+			Microphone.End (null);
 			ms = 0;
 		}
 
