@@ -1,6 +1,5 @@
-// The start: builds the album scene that Unity's editor would hold, then plays the host (camera, touch
-// screen, buttons, clock) with one command a line from standard input, printing what a player would see
-// or hear change.
+// The start: builds the album scene that Unity's editor would hold, then plays the host (camera, touch screen,
+// buttons, clock), one command a line from standard input, printing what a player would see or hear change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,20 +9,20 @@ using UnityEngine.UI;
 using Vuforia;
 
 AlbumScene scene = new AlbumScene ();
-Console.WriteLine ("Album ready, pages 1-" + AlbumScene.pageCount + ". Commands: show N, hide N, tap N, touch X Y [X Y], click record|play|photo, wait S");
+Console.WriteLine ("Album ready. " + AlbumScene.help);
 for (string line; (line = Console.ReadLine ()) != null;) {
 	scene.command (line);
 }
 
 public class AlbumScene {
 	public const int pageCount = 56;
+	public const string help = "Pages 1-56; commands: show N, hide N, tap N, touch X Y [X Y], click record|play|photo, wait S";
 	public TrackableBehaviour[] pages = new TrackableBehaviour[pageCount + 1];
 	public AudioTouch[] characters = new AudioTouch[pageCount + 1];
 	public GameObject mainCanvas, photoCanvas, instruction, zombie;
 	public Button record, play, photo;
 	public TwoTargetsManagement twoTargets;
 	public photoShotWitZombie photoOp;
-	public OneSignal_Initialization oneSignal;
 	public voiceManager voice;
 	private Dictionary<string, string> seen = new Dictionary<string, string> ();
 
@@ -86,8 +85,7 @@ public class AlbumScene {
 		box.offset = new Vector2 (0, -3);
 		box.size = new Vector2 (2, 3);
 		zombie.AddComponent<playZombieAudio> ();
-		oneSignal = new GameObject ("OneSignal") .AddComponent<OneSignal_Initialization> ();
-		oneSignal.appId = "album-push-app";
+		new GameObject ("OneSignal").AddComponent<OneSignal_Initialization> ().appId = "album-push-app";
 
 		Engine.Frame ();
 		// The camera starts: every page reports not found.
@@ -119,16 +117,15 @@ public class AlbumScene {
 
 	public void command (string line) {
 		string[] word = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-		float[] number = Array.ConvertAll (word, w => float.TryParse (w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN);
-		int n = word.Length == 2 && number [1] % 1 == 0 && number [1] >= 1 && number [1] <= pageCount ? (int) number [1] : 0;
+		float[] number = Array.ConvertAll (word, w => float.TryParse (w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) && f >= 0 ? f : float.NaN);
 		string verb = word.Length > 0 ? word [0] : "";
-		if ((verb == "show" || verb == "hide" || verb == "tap") && n == 0) {
-			Console.WriteLine ("No such page: pages are 1-" + pageCount);
-		} else if (verb == "show" || verb == "hide") {
+		int n = word.Length == 2 && number [1] % 1 == 0 && number [1] >= 1 && number [1] <= pageCount ? (int) number [1] : 0;
+		Button b = verb != "click" || word.Length != 2 ? null : word [1] == "record" ? record : word [1] == "play" ? play : word [1] == "photo" ? photo : null;
+		if ((verb == "show" || verb == "hide") && n > 0) {
 			pages [n].SetStatus (verb == "show" ? TrackableBehaviour.Status.TRACKED : TrackableBehaviour.Status.NOT_FOUND);
-		} else if (verb == "tap") {
+		} else if (verb == "tap" && n > 0) {
 			Engine.Tap (characters [n].gameObject);
-		} else if (verb == "touch" && (word.Length == 3 || word.Length == 5) && !Array.Exists (number, f => f < 0)) {
+		} else if (verb == "touch" && (word.Length == 3 || word.Length == 5) && !Array.Exists (number [1..], float.IsNaN)) {
 			// Unity also turns the first finger into a mouse press.
 			for (int i = 1; i < word.Length; i += 2) {
 				Input.touches.Add (new Touch { phase = TouchPhase.Began, position = new Vector2 (number [i], number [i + 1]) });
@@ -138,8 +135,7 @@ public class AlbumScene {
 			Engine.Frame ();
 			Input.touches.Clear ();
 			Input.mouseButtonDown = false;
-		} else if (verb == "click" && word.Length == 2 && (word [1] == "record" || word [1] == "play" || word [1] == "photo")) {
-			Button b = word [1] == "record" ? record : word [1] == "play" ? play : photo;
+		} else if (b) {
 			if (b.gameObject.activeInHierarchy) {
 				Engine.Guard (b.onClick.Invoke);
 			} else {
@@ -151,12 +147,12 @@ public class AlbumScene {
 				report (true);
 			}
 		} else if (verb != "") {
-			Console.WriteLine ("Unknown command: " + line.Trim () + " (show N, hide N, tap N, touch X Y [X Y], click record|play|photo, wait S)");
+			Console.WriteLine ("Not understood: " + line.Trim () + ". " + help);
 		}
 		report (true);
 	}
 
-	/// <summary>Prints, with the clock, each thing a player sees or hears that changed since the last report.</summary>
+	// Prints, with the clock, what a player sees or hears that changed since the last report.
 	private void report (bool print) {
 		foreach (GameObject o in Engine.objects) {
 			Renderer r = o.GetComponent<Renderer> ();

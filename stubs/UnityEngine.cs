@@ -104,15 +104,13 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Renderer : Component {
-		public bool enabled = true;
+	public class Renderer : Behaviour {
 	}
 
-	public class Collider : Component {
-		public bool enabled = true;
+	public class Collider : Behaviour {
 	}
 
-	/// <summary>A box in world units around offset.</summary>
+	// A box in world units around offset.
 	public class Collider2D : Behaviour {
 		public Vector2 offset;
 		public Vector2 size;
@@ -134,11 +132,9 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>An orthographic camera at the origin on a portrait phone screen.</summary>
+	// An orthographic camera at the origin on a portrait phone screen.
 	public class Camera : Behaviour {
-		public float orthographicSize = 5;
-		public float pixelWidth = 1080;
-		public float pixelHeight = 1920;
+		public float orthographicSize = 5, pixelWidth = 1080, pixelHeight = 1920;
 
 		public static Camera main {
 			get {
@@ -183,7 +179,7 @@ namespace UnityEngine {
 		public Vector2 position;
 	}
 
-	/// <summary>The host puts this frame's fingers and mouse press here.</summary>
+	// The host puts this frame's fingers and mouse press here.
 	public static class Input {
 		public static List<Touch> touches = new List<Touch> ();
 		public static bool mouseButtonDown;
@@ -217,7 +213,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>Plays its clip on the engine's clock: isPlaying turns false once the clip's length has passed.</summary>
+	// Plays its clip on the engine's clock: isPlaying turns false once the clip's length has passed.
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		private bool playing;
@@ -237,7 +233,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>No controller asset exists: keeps the parameters, the triggers set and the state last played.</summary>
+	// No controller asset exists: keeps the parameters, the triggers set and the state last played.
 	public class Animator : Behaviour {
 		public string state = "";
 		public Dictionary<string, int> integers = new Dictionary<string, int> ();
@@ -268,7 +264,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>One microphone; a recording is a silent clip that fills until End or until it is full.</summary>
+	// One microphone; a recording is a silent clip that fills until End or until it is full.
 	public static class Microphone {
 		public static string[] devices = { "Built-in microphone" };
 		private static AudioClip recording;
@@ -323,7 +319,7 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>The host's side: the scene's objects, the clock in milliseconds and the frame loop.</summary>
+	// The host's side: the scene's objects, the clock in milliseconds and the frame loop.
 	public static class Engine {
 		public const int frameMs = 20;
 		public static List<GameObject> objects = new List<GameObject> ();
@@ -334,7 +330,6 @@ namespace UnityEngine {
 			return (long) Math.Round (seconds * 1000);
 		}
 
-		/// <summary>Empties the world, as a fresh start of the app does.</summary>
 		public static void Reset () {
 			objects.Clear ();
 			waiting.Clear ();
@@ -345,7 +340,7 @@ namespace UnityEngine {
 			ms = 0;
 		}
 
-		/// <summary>Start once on each active behaviour, then every Update, then the coroutines that are due.</summary>
+		// Start once on each active behaviour, then every Update, then the coroutines that are due.
 		public static void Frame () {
 			List<MonoBehaviour> live = new List<MonoBehaviour> ();
 			foreach (GameObject o in objects.ToArray ()) {
@@ -370,13 +365,12 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>One frame's time passes, then the frame runs.</summary>
 		public static void NextFrame () {
 			ms += frameMs;
 			Frame ();
 		}
 
-		/// <summary>A tap on the object: OnMouseDown when its collider is enabled.</summary>
+		// A tap sends OnMouseDown when the object's collider is enabled.
 		public static void Tap (GameObject o) {
 			Collider c = o.GetComponent<Collider> ();
 			if (c && c.enabled && o.activeInHierarchy) {
@@ -393,7 +387,7 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>An exception thrown by a script is logged and the game goes on.</summary>
+		// An exception thrown by a script is logged and the game goes on.
 		public static void Guard (Action call) {
 			try {
 				call ();
@@ -437,7 +431,7 @@ namespace UnityEngine.UI {
 		public Sprite sprite;
 	}
 
-	/// <summary>Its image is the Image on the same object.</summary>
+	// Its image is the Image on the same object.
 	public class Button : Behaviour {
 		public Events.UnityEvent onClick = new Events.UnityEvent ();
 

@@ -136,7 +136,7 @@ public class JobTests {
 
 	[Fact]
 	public void OneSignalGetsTheAppIdTheHandlerAndTheInFocusOption () {
-		Assert.Equal (scene.oneSignal.appId, OneSignal.appId);
+		Assert.Equal ("album-push-app", OneSignal.appId);
 		Assert.NotNull (OneSignal.notificationOpened);
 		Assert.Equal (OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
 	}
