@@ -29,14 +29,16 @@ public class TwoTargetsManagement : MonoBehaviour {
 	{
 		// The flag is set before checking so this target can complete its own pair.
 		targetBools [idx] = true;
-		return CheckPairs ();
+		return CheckPairs (idx);
 	}
 
 	//called by the target management when a target is lost
 	public void targetLost(int idx)
 	{
 		targetBools [idx] = false;
-		audiosource.Stop ();
+		// Only the loss of a page whose partner is in view ends a shared dialogue.
+		if (targetBools [idx ^ 1])
+			audiosource.Stop ();
 		// The partner of idx is idx with its lowest bit flipped, e.g. 5 gives 4.
 		switch (idx) {
 		case 0:
@@ -70,26 +72,25 @@ public class TwoTargetsManagement : MonoBehaviour {
 
 	}
 
-	//Check if there are any pairs
-	public bool CheckPairs()
+	//Check if the pair of idx is complete
+	public bool CheckPairs(int idx)
 	{
-		// Pairs are checked in order and the first complete one is handled, even if it does not
-		// contain the index just set.
-		if (targetBools [0] && targetBools [1]) {
+		// Only the pair that holds idx is handled; another pair in view is left as it is.
+		if (idx / 2 == 0 && targetBools [0] && targetBools [1]) {
 
 			managePair (0);
 			return true;
 
-		} else if (targetBools [2] && targetBools [3]) {
+		} else if (idx / 2 == 1 && targetBools [2] && targetBools [3]) {
 
 			managePair (2);
 			return true;
 
-		} else if (targetBools [4] && targetBools [5]) {
+		} else if (idx / 2 == 2 && targetBools [4] && targetBools [5]) {
 			managePair (4);
 			return true;
 
-		} else if (targetBools [6] && targetBools [7]) {
+		} else if (idx / 2 == 3 && targetBools [6] && targetBools [7]) {
 
 			managePair (6);
 			return true;

@@ -18,8 +18,9 @@ public class voiceManager : MonoBehaviour {
 	void Start () {
 		record.image.sprite = normalSprite;
 		play.gameObject.SetActive (false);
-		// Throws when no microphone exists; every call here uses the first device.
-		print (Microphone.devices [0]);
+		// Every call here uses the first device; with none, only the record press fails.
+		if (Microphone.devices.Length > 0)
+			print (Microphone.devices [0]);
 		record.onClick.AddListener (() => {recordSound (); });
 		play.onClick.AddListener(()=>{ playRecording();});
 		aud = GetComponent<AudioSource> ();

@@ -43,6 +43,8 @@ public class JobTests {
 		Assert.True (scene.characters [12].canvas.activeSelf);
 		Assert.False (scene.instruction.activeSelf);
 
+		// A change between found statuses is no new find, so the count still balances.
+		scene.pages [12].SetStatus (Vuforia.TrackableBehaviour.Status.EXTENDED_TRACKED);
 		run ("hide 12");
 		Assert.False (body.GetComponent<Renderer> ().enabled || body.GetComponent<Collider> ().enabled);
 		Assert.False (scene.characters [12].canvas.activeSelf);
@@ -61,6 +63,12 @@ public class JobTests {
 		Assert.True (scene.twoTargets.audiosource.isPlaying);
 		Assert.False (audio (3).isPlaying);
 		Assert.False (scene.photo.gameObject.activeSelf);
+
+		// Another pair's page comes and goes on its own; the shared dialogue plays on.
+		run ("show 1");
+		Assert.True (audio (1).isPlaying && scene.photo.gameObject.activeSelf);
+		run ("hide 1");
+		Assert.True (scene.twoTargets.audiosource.isPlaying);
 
 		run ("tap 3", "hide 4");
 		Assert.False (scene.twoTargets.audiosource.isPlaying);

@@ -68,7 +68,11 @@ namespace Vuforia
                 newStatus == TrackableBehaviour.Status.TRACKED ||
                 newStatus == TrackableBehaviour.Status.EXTENDED_TRACKED)
             {
-                OnTrackingFound();
+                // A change between found statuses is the same page still in view.
+                if (previousStatus != TrackableBehaviour.Status.DETECTED &&
+                    previousStatus != TrackableBehaviour.Status.TRACKED &&
+                    previousStatus != TrackableBehaviour.Status.EXTENDED_TRACKED)
+                    OnTrackingFound();
 
             }
             else
@@ -173,8 +177,8 @@ namespace Vuforia
             {
 
 
-                // Clears this page's pair flag, stops the shared audio and returns the partner to
-                // idle.
+                // Clears this page's pair flag, stops the shared audio if the partner is in view
+                // and returns the partner to idle.
                 twoTargetsManager.targetLost(pairIndex);
                
             }
