@@ -7,9 +7,6 @@ public class OneSignal_Initialization : MonoBehaviour
 {
     public string appId;
 
-    ///One signal Handler
-    private static OneSignal.NotificationOpened ac;
-
     // Handle notification the user tapped on
     private static void HandleNotificationOpened(OSNotificationOpenedResult result)
     {
